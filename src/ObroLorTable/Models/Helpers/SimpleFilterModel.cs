@@ -1,0 +1,7 @@
+namespace QuataTix.Models.Helpers
+{
+    public class SimpleFilterModel
+    {
+        public int? StatusId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuataTix.Models
+{
+    public class VersionReadModel
+    {
+        public string MobileVersionAndroid { get; set; }
+        public string MobileVersionIos { get; set; }
+    }
+}

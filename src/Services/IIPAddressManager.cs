@@ -1,0 +1,7 @@
+namespace QuataTix.Services
+{
+    public interface IIPAddressManager
+    {
+        string GetIPAddress();
+    }
+}
