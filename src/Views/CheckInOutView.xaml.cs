@@ -1,6 +1,5 @@
 using Syncfusion.Maui.Popup;
 using GalvaTro.ViewModels;
-using GalvaTro.Views;
 using QuataTix.Helpers;
 using QuataTix.Models;
 using QuataTix.Models.Helpers;
@@ -67,7 +66,7 @@ public partial class CheckInOutView : ContentPage
 
 
             _viewModel.StartTimer();
-            Dispatcher.GetForCurrentThread().StartTimer(TimeSpan.FromMinutes(30), () =>
+            Microsoft.Maui.Dispatching.Dispatcher.GetForCurrentThread().StartTimer(TimeSpan.FromMinutes(30), () =>
             {
                 if (DateTime.Now.Date.AddDays(_viewModel.AddDaysCount) != DateTime.Now.Date)
                 {
