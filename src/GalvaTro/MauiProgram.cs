@@ -22,6 +22,8 @@ namespace GalvaTro
                     fonts.AddFont("FontAwesomeBold.otf", "FontAwesomeBold");
                 });
 
+            DependencyService.Register<QuataTix.Services.ILocationPermission, QuataTix.Services.LocationPermission>();
+
             return builder.Build();
         }
     }

@@ -138,7 +138,7 @@ namespace GalvaTro.ViewModels
                 if (IsUpdate)
                 {
                     if (CheckInId != 0 && value != 0)
-                        WeakReferenceMessenger.Default.Send(new MessagingCenterHelper.UpdateCheckInMessage());
+                        WeakReferenceMessenger.Default.Send(new MessagingCenterHelper.UpdateTimeSheetLocationMessage());
                 }
             }
         }

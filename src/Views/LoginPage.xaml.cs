@@ -49,7 +49,7 @@ public partial class LoginPage : ContentPage
         }
         catch (Exception ex)
         {
-            ShowMessageBox("Something went wrong...", false);
+            MessageBox.ShowError("Something went wrong...");
         }
     }
 
@@ -80,7 +80,7 @@ public partial class LoginPage : ContentPage
     {
         if (string.IsNullOrWhiteSpace(environmentEntry.Text) || string.IsNullOrWhiteSpace(emailEntry.Text) || string.IsNullOrEmpty(passwordEntry.Text))
         {
-            ShowMessageBox("Please fill in the environment, email and password", false);
+            MessageBox.ShowError("Please fill in the environment, email and password");
             return;
         }
 
@@ -90,24 +90,11 @@ public partial class LoginPage : ContentPage
 
         if (message != "success")
         {
-            ShowMessageBox("Wrong environment, email or password", false);
+            MessageBox.ShowError("Wrong environment, email or password");
             return;
         }
 
         passwordEntry.Text = "";
         await Shell.Current.GoToAsync("CheckInOutView");
-    }
-
-    // Show message box.
-    void ShowMessageBox(string message, bool isSuccess)
-    {
-        if (isSuccess)
-        {
-            MessageBox.ShowSuccess(message);
-        }
-        else
-        {
-            MessageBox.ShowError(message);
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace QuataTix.ViewModels.CustomElements
         private bool isVisible;
         private bool isRunning;
 
-        public event PropertyChangedEventHandler PropertyChanged;
 
         // Getter and Setter
         public bool IsVisible
