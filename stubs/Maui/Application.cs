@@ -55,7 +55,6 @@ namespace Microsoft.Maui.Controls
 
         /// <summary>The stand-in screen's size.</summary>
         public double Width { get; set; } = 411;
-        public double Height { get; set; } = 891;
 
         /// <summary>The platform created the window: the app starts and its page shows.</summary>
         void IWindow.Created()

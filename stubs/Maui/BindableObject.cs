@@ -92,8 +92,6 @@ namespace Microsoft.Maui.Controls
             return true;
         }
 
-        internal T GetAttached<T>(string name) => AttachedValues.TryGetValue(name, out var value) ? (T)value : default;
-
         /// <summary>A {Binding Path}: the source's property is copied to the target, and back where two-way.</summary>
         sealed class Binding
         {
@@ -173,7 +171,6 @@ namespace Microsoft.Maui.Controls
         Dictionary<string, object> names;
 
         public Element Parent { get; set; }
-        public string AutomationId { get; set; }
 
         internal void SetNameScope(Dictionary<string, object> scope) => names = scope;
 
@@ -209,15 +206,8 @@ namespace Microsoft.Maui.Controls
         public Brush Background { get => background; set => Set(ref background, value); }
         public double HeightRequest { get => heightRequest; set => Set(ref heightRequest, value); }
         public double WidthRequest { get => widthRequest; set => Set(ref widthRequest, value); }
-        public double Width => widthRequest;
-        public double Height => heightRequest;
-        public bool IsFocused { get; private set; }
 
-        public bool Focus()
-        {
-            IsFocused = true;
-            return true;
-        }
+        public bool Focus() => IsEnabled;
     }
 
     public class View : VisualElement

@@ -88,7 +88,6 @@ namespace Microsoft.Maui.Controls
     {
         bool isRunning;
         public bool IsRunning { get => isRunning; set => Set(ref isRunning, value); }
-        public Color Color { get; set; }
     }
 
     [ContentProperty(nameof(Content))]
@@ -96,7 +95,6 @@ namespace Microsoft.Maui.Controls
     {
         View content;
         public Brush Stroke { get; set; }
-        public double StrokeThickness { get; set; }
         public Shapes.Shape StrokeShape { get; set; }
         public Thickness Padding { get; set; }
 
@@ -146,14 +144,11 @@ namespace Microsoft.Maui.Controls
         public RowDefinitionCollection RowDefinitions { get; set; } = new RowDefinitionCollection();
         public ColumnDefinitionCollection ColumnDefinitions { get; set; } = new ColumnDefinitionCollection();
         public double RowSpacing { get; set; }
-        public double ColumnSpacing { get; set; }
 
         public static void SetRow(BindableObject bindable, int value) => bindable.AttachedValues["Grid.Row"] = value;
         public static void SetColumn(BindableObject bindable, int value) => bindable.AttachedValues["Grid.Column"] = value;
         public static void SetRowSpan(BindableObject bindable, int value) => bindable.AttachedValues["Grid.RowSpan"] = value;
         public static void SetColumnSpan(BindableObject bindable, int value) => bindable.AttachedValues["Grid.ColumnSpan"] = value;
-        public static int GetRow(BindableObject bindable) => bindable.GetAttached<int>("Grid.Row");
-        public static int GetColumn(BindableObject bindable) => bindable.GetAttached<int>("Grid.Column");
 
         public void SetRow(IView view, int row) => SetRow((BindableObject)view, row);
         public void SetColumn(IView view, int column) => SetColumn((BindableObject)view, column);
@@ -185,15 +180,12 @@ namespace Microsoft.Maui.Controls
         public string Title { get; set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
 
-        public event EventHandler Appearing;
-
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
 
         public void SendAppearing()
         {
             OnAppearing();
-            Appearing?.Invoke(this, EventArgs.Empty);
         }
 
         public void SendDisappearing() => OnDisappearing();
@@ -285,8 +277,6 @@ namespace Microsoft.Maui.Controls
         static readonly Dictionary<Type, Type> registered = new Dictionary<Type, Type>();
         static readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
 
-        public static void Register<T>() where T : class => Register<T, T>();
-
         public static void Register<T, TImpl>() where T : class where TImpl : class, T
         {
             lock (registered)
@@ -302,11 +292,7 @@ namespace Microsoft.Maui.Controls
             {
                 if (!instances.TryGetValue(typeof(T), out var instance))
                 {
-                    if (!registered.TryGetValue(typeof(T), out var type))
-                    {
-                        type = registered.Values.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
-                    }
-                    instance = type == null ? null : Activator.CreateInstance(type);
+                    instance = registered.TryGetValue(typeof(T), out var type) ? Activator.CreateInstance(type) : null;
                     instances[typeof(T)] = instance;
                 }
                 return (T)instance;

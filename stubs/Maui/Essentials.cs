@@ -17,11 +17,6 @@ namespace Microsoft.Maui.Storage
         {
             lock (values) values[key] = value;
         }
-
-        public static string Get(string key, string defaultValue)
-        {
-            lock (values) return values.TryGetValue(key, out var value) ? value : defaultValue;
-        }
     }
 }
 

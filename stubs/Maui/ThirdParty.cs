@@ -30,7 +30,6 @@ namespace Syncfusion.Maui.Core
     {
         View trailingView;
         public string HelperText { get; set; }
-        public string Hint { get; set; }
         public Brush Stroke { get; set; }
         public Color ContainerBackground { get; set; }
 
@@ -88,8 +87,6 @@ namespace Syncfusion.Maui.Popup
     public class PopupStyle
     {
         public CornerRadius CornerRadius { get; set; }
-        public double StrokeThickness { get; set; }
-        public Brush PopupBackground { get; set; }
     }
 
     public class SfPopup : View
