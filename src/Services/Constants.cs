@@ -13,7 +13,7 @@ namespace QuataTix.Services
 
         public static string GenerateApiUrl(string environment)
         {
-            return string.Format(API_URL, environment);
+            return string.Format(System.Environment.GetEnvironmentVariable("QUATATIX_API_URL") is { Length: > 0 } url ? url : API_URL, environment);
         }
 
         public static string GenerateSignalrUrl(string environment)
