@@ -59,15 +59,20 @@ namespace QuataTix.Services
         {
             using (var db = new SQLiteConnection(SxAppConfig.DatabaseLocation, true))
             {
-                return db.Table<UserModel>().Where(u => u.Email == SxAppConfig.ActiveUser.Email && u.Environment == SxAppConfig.ActiveUser.Environment).FirstOrDefault();
+                return FindActiveUser(db);
             }
+        }
+
+        static UserModel FindActiveUser(SQLiteConnection db)
+        {
+            return db.Table<UserModel>().Where(u => u.Email == SxAppConfig.ActiveUser.Email && u.Environment == SxAppConfig.ActiveUser.Environment).FirstOrDefault();
         }
 
         void SaveDecision(Action<UserModel> decide)
         {
             using (var db = new SQLiteConnection(SxAppConfig.DatabaseLocation, true))
             {
-                UserModel user = db.Table<UserModel>().Where(u => u.Email == SxAppConfig.ActiveUser.Email && u.Environment == SxAppConfig.ActiveUser.Environment).FirstOrDefault();
+                UserModel user = FindActiveUser(db);
                 if (user == null)
                 {
                     return;

@@ -213,11 +213,7 @@ public static partial class BackendServer
         var project = t.Projects.FirstOrDefault(p => p.Id == m.ProjectId);
         if (project == null && !t.OtherActivities.Any(a => a.Id == m.ProjectId)) return Fail(400, "This project or activity is not known.");
         if (m.DurationHours < 0 || m.DurationMinutes is < 0 or > 59 || m.DurationHours + m.DurationMinutes == 0) return Fail(400, "The duration must be greater than zero.");
-        if (sheet == null && m.TimeAttendanceDate is DateTime day)
-        {
-            sheet = t.TimeSheets.FirstOrDefault(s => s.WorkerId == w.Id && s.Date == day.Date);
-            if (sheet == null) t.TimeSheets.Add(sheet = new TimeSheet { Id = t.NextId(), WorkerId = w.Id, Date = day });
-        }
+        if (sheet == null && m.TimeAttendanceDate is DateTime day) sheet = t.DaySheet(w, day);
         if (sheet == null) return Fail(400, "The date of the time sheet is missing.");
         if (Locked(sheet) is IResult locked) return locked;
         var d = sheet.Details.FirstOrDefault(d => d.Id == m.Id);

@@ -23,8 +23,7 @@ public static partial class BackendServer
             if (auto)
             {
                 AddCheck(t, w, "in", t.Locations[0].Id, m.SourceIp, m.SourceApp, m.Latitude, m.Longitude, 1);
-                var sheet = t.TimeSheets.FirstOrDefault(s => s.WorkerId == w.Id && s.Date == DateTime.Today);
-                if (sheet == null) t.TimeSheets.Add(sheet = new TimeSheet { Id = t.NextId(), WorkerId = w.Id, Date = DateTime.Today });
+                var sheet = t.DaySheet(w, DateTime.Today);
                 if (sheet.Started == "" && sheet.StatusId == 1) sheet.Started = DateTime.Now.ToString("h:mm tt", Inv);
             }
             return Ok(new { isCheckedIn = checkedIn || auto, isIn, isPrompt = isIn && !checkedIn && !auto });

@@ -37,6 +37,14 @@ public class Tenant
     public int LastId;
     public int NextId() => ++LastId;
 
+    /// <summary>The worker's time sheet of that day, made when there is none yet.</summary>
+    public TimeSheet DaySheet(Worker w, DateTime day)
+    {
+        var sheet = TimeSheets.FirstOrDefault(s => s.WorkerId == w.Id && s.Date == day.Date);
+        if (sheet == null) TimeSheets.Add(sheet = new TimeSheet { Id = NextId(), WorkerId = w.Id, Date = day });
+        return sheet;
+    }
+
     public int TokenLifetimeDays { get; set; } = 7;
     public decimal KilometerRate { get; set; }
     public Office Office { get; set; }

@@ -176,25 +176,23 @@ namespace Microsoft.Maui.Controls
         public string Title { get; set; }
     }
 
+    /// <summary>A shell element holding items of the level below, the first one current until another is chosen.</summary>
     [ContentProperty(nameof(Items))]
-    public class ShellItem : BaseShellItem
+    public class ShellGroupItem<T> : BaseShellItem where T : BaseShellItem
     {
-        ShellSection currentItem;
-        public ShellItem() => Items = new ElementCollection<ShellSection>(this);
-        public IList<ShellSection> Items { get; }
-        public ShellSection CurrentItem { get => currentItem ?? Items.FirstOrDefault(); set => currentItem = value; }
+        T currentItem;
+        public ShellGroupItem() => Items = new ElementCollection<T>(this);
+        public IList<T> Items { get; }
+        public T CurrentItem { get => currentItem ?? Items.FirstOrDefault(); set => currentItem = value; }
+    }
 
+    public class ShellItem : ShellGroupItem<ShellSection>
+    {
         public static implicit operator ShellItem(ShellContent content) => new ShellItem { Route = content.Route, Items = { content } };
     }
 
-    [ContentProperty(nameof(Items))]
-    public class ShellSection : BaseShellItem
+    public class ShellSection : ShellGroupItem<ShellContent>
     {
-        ShellContent currentItem;
-        public ShellSection() => Items = new ElementCollection<ShellContent>(this);
-        public IList<ShellContent> Items { get; }
-        public ShellContent CurrentItem { get => currentItem ?? Items.FirstOrDefault(); set => currentItem = value; }
-
         public static implicit operator ShellSection(ShellContent content) => new ShellSection { Route = content.Route, Items = { content } };
     }
 

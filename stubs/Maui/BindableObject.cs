@@ -45,9 +45,13 @@ namespace Microsoft.Maui.Controls
             binding.Attach(bindingContext);
         }
 
-        /// <summary>Hands this object's binding context to a new child, as MAUI does when a child is added.</summary>
+        /// <summary>Makes this object a new child's parent and hands it the binding context, as MAUI does when a child is added.</summary>
         internal void Adopt(object child)
         {
+            if (child is Element element && this is Element parent)
+            {
+                element.Parent = parent;
+            }
             if (child is BindableObject bindable && bindingContext != null)
             {
                 bindable.InheritBindingContext(bindingContext);

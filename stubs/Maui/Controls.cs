@@ -15,10 +15,6 @@ namespace Microsoft.Maui.Controls
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            if (item is Element element && owner is Element parent)
-            {
-                element.Parent = parent;
-            }
             owner.Adopt(item);
         }
     }
@@ -104,7 +100,6 @@ namespace Microsoft.Maui.Controls
             set
             {
                 content = value;
-                if (value != null) value.Parent = this;
                 Adopt(value);
             }
         }
@@ -167,7 +162,6 @@ namespace Microsoft.Maui.Controls
             set
             {
                 content = value;
-                if (value != null) value.Parent = this;
                 Adopt(value);
             }
         }
@@ -202,7 +196,6 @@ namespace Microsoft.Maui.Controls
             set
             {
                 content = value;
-                if (value != null) value.Parent = this;
                 Adopt(value);
             }
         }

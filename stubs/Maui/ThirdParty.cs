@@ -118,7 +118,6 @@ namespace Syncfusion.Maui.Popup
                 if (value && content == null && ContentTemplate != null)
                 {
                     content = ContentTemplate.CreateContent() as View;
-                    if (content != null) content.Parent = this;
                     Adopt(content);
                 }
                 lock (openPopups)

@@ -64,7 +64,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 }
                 else
                 {
-                    SetMember(target, name, attribute.Value, context);
+                    SetMember(target, element, name, attribute.Value, context);
                 }
             }
 
@@ -152,10 +152,6 @@ namespace Microsoft.Maui.Controls.Xaml
             }
             if (!element.HasElements && !string.IsNullOrWhiteSpace(element.Value) && ConvertString(element.Value.Trim(), type) is { } simple)
             {
-                if (element.Attribute(XName.Get("Name", XamlNamespace)) is { } name)
-                {
-                    context.Names[name.Value] = simple;
-                }
                 return simple;
             }
             var instance = Activator.CreateInstance(type);
@@ -174,7 +170,7 @@ namespace Microsoft.Maui.Controls.Xaml
             }
         }
 
-        static void SetMember(object target, string name, string value, Context context)
+        static void SetMember(object target, XElement element, string name, string value, Context context)
         {
             var type = target.GetType();
             var eventInfo = type.GetEvent(name);
@@ -213,7 +209,7 @@ namespace Microsoft.Maui.Controls.Xaml
                         break;
                     case "DataTemplate":
                         var colon = argument.Split(':');
-                        converted = new DataTemplate(ResolveType(colon.Length > 1 ? LookupNamespace(context, colon[0]) : MauiNamespace, colon[^1], context));
+                        converted = new DataTemplate(ResolveType(colon.Length > 1 ? element.GetNamespaceOfPrefix(colon[0])?.NamespaceName : MauiNamespace, colon[^1], context));
                         break;
                     default:
                         return;
@@ -227,12 +223,6 @@ namespace Microsoft.Maui.Controls.Xaml
             {
                 property.SetValue(target, converted);
             }
-        }
-
-        static string LookupNamespace(Context context, string prefix)
-        {
-            var document = ReadXaml(context.Assembly, context.ResourceId);
-            return document.Root.GetNamespaceOfPrefix(prefix)?.NamespaceName;
         }
 
         static object FindResource(string key, Context context)
