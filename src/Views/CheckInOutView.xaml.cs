@@ -188,7 +188,7 @@ public partial class CheckInOutView : ContentPage
             //  Get time sheet checkin records.
             TImeSheetCheckInOutReadModel checkInOut = await TimeSheetsService.GetCheckInOut(currentDate);
 
-            IsAutoCheckIn = checkInOut.IsAutoCheckIn;
+            IsAutoCheckIn = checkInOut?.IsAutoCheckIn;
 
             //  Update UI.
             Dispatcher.Dispatch(() =>

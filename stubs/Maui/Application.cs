@@ -126,7 +126,7 @@ namespace Microsoft.Maui.Controls
         }
 
         /// <summary>The page showing: the last one pushed, else the current item's content.</summary>
-        public Page CurrentPage => navigationStack.Count > 0 ? navigationStack[^1] : CurrentItem?.CurrentItem?.CurrentItem?.GetOrCreatePage();
+        public Page CurrentPage { get { lock (navigationStack) return navigationStack.Count > 0 ? navigationStack[^1] : CurrentItem?.CurrentItem?.CurrentItem?.GetOrCreatePage(); } }
 
         public ShellNavigationState CurrentState => new ShellNavigationState("//" + string.Join("/",
             new[] { CurrentItem?.CurrentItem?.CurrentItem?.Route }.Concat(navigationStack.Select(p => p.GetType().Name))));
@@ -134,32 +134,36 @@ namespace Microsoft.Maui.Controls
         /// <summary>"///Route" shows the shell item of that route; a plain route pushes the page registered for it.</summary>
         public Task GoToAsync(ShellNavigationState state)
         {
-            var previous = CurrentState;
-            var previousPage = CurrentPage;
-            string location = state.Location.OriginalString;
-            if (location.StartsWith("//"))
+            // One navigation at a time, as on the one UI thread of a device.
+            lock (navigationStack)
             {
-                string route = location.TrimStart('/').Split('/')[0];
-                var content = Items.SelectMany(i => i.Items).SelectMany(s => s.Items).FirstOrDefault(c => c.Route == route)
-                    ?? throw new ArgumentException($"unable to figure out route for: {location}");
-                var item = Items.First(i => i.Items.Any(s => s.Items.Contains(content)));
-                var section = item.Items.First(s => s.Items.Contains(content));
-                section.CurrentItem = content;
-                item.CurrentItem = section;
-                CurrentItem = item;
-                navigationStack.Clear();
-            }
-            else
-            {
-                foreach (var route in location.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                var previous = CurrentState;
+                var previousPage = CurrentPage;
+                string location = state.Location.OriginalString;
+                if (location.StartsWith("//"))
                 {
-                    var type = Routing.GetRoute(route) ?? throw new ArgumentException($"unable to figure out route for: {location}");
-                    navigationStack.Add((Page)Activator.CreateInstance(type));
+                    string route = location.TrimStart('/').Split('/')[0];
+                    var content = Items.SelectMany(i => i.Items).SelectMany(s => s.Items).FirstOrDefault(c => c.Route == route)
+                        ?? throw new ArgumentException($"unable to figure out route for: {location}");
+                    var item = Items.First(i => i.Items.Any(s => s.Items.Contains(content)));
+                    var section = item.Items.First(s => s.Items.Contains(content));
+                    section.CurrentItem = content;
+                    item.CurrentItem = section;
+                    CurrentItem = item;
+                    navigationStack.Clear();
                 }
+                else
+                {
+                    foreach (var route in location.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        var type = Routing.GetRoute(route) ?? throw new ArgumentException($"unable to figure out route for: {location}");
+                        navigationStack.Add((Page)Activator.CreateInstance(type));
+                    }
+                }
+                previousPage?.SendDisappearing();
+                CurrentPage?.SendAppearing();
+                Navigated?.Invoke(this, new ShellNavigatedEventArgs(previous, CurrentState));
             }
-            previousPage?.SendDisappearing();
-            CurrentPage?.SendAppearing();
-            Navigated?.Invoke(this, new ShellNavigatedEventArgs(previous, CurrentState));
             return Task.CompletedTask;
         }
 

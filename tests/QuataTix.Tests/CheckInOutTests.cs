@@ -2,6 +2,7 @@ using System.Globalization;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
+using QuataTix.Backend;
 using QuataTix.Helpers;
 using QuataTix.Models;
 using QuataTix.Models.Helpers;
@@ -85,6 +86,18 @@ public class CheckInOutTests
         Assert.False(Button("rightArrrowDate").IsEnabled);
         Button("rightArrrowDate").SendClicked();
         Assert.Equal(DateTime.Today.ToString("MMMM d, yyyy"), TestApp.Named<Label>("dateLabel").Text);
+    }
+
+    [Fact]
+    public void DayWithNoAnswerShowsThatDayEmpty()
+    {
+        string environment = OpenToday();
+        BackendServer.Tenant(environment).SignIns[SxAppConfig.ActiveUser.Token].Expires = DateTime.Now.AddMinutes(-1);
+
+        Button("leftArrrowDate").SendClicked();
+        TestApp.Until(() => !TestApp.Named<Label>("timeLabel").IsVisible && !Loading, "yesterday's view");
+        Assert.Equal(DateTime.Today.AddDays(-1).ToString("MMMM d, yyyy"), TestApp.Named<Label>("dateLabel").Text);
+        Assert.Equal(("CHECK IN", false, "CHECK OUT", false), (Button("checkInBtn").Text, Button("checkInBtn").IsEnabled, Button("checkOutBtn").Text, Button("checkOutBtn").IsEnabled));
     }
 
     [Fact]

@@ -82,4 +82,23 @@ public class LoginTests
         Assert.Equal(TestApp.Email, TestApp.Named<Entry>("emailEntry").Text);
         Assert.Equal("acme", SxAppConfig.ActiveUser.Environment);
     }
+
+    [Fact]
+    public void LogInRenewsAnExpiredSavedLogin()
+    {
+        TestApp.Start();
+        string environment = TestBackend.NewEnvironment();
+        using (var db = new SQLiteConnection(SxAppConfig.DatabaseLocation))
+        {
+            db.CreateTable<UserModel>();
+            db.Insert(new UserModel { Environment = environment, Email = TestApp.Email, Token = "old", TokenExpirationDate = DateTime.Today.AddDays(-1), IsPermissionLocation = false });
+        }
+
+        TestApp.LogIn(environment);
+        ((MR.Gestures.Label)Shell.Current.FlyoutFooter).SendTapped();
+
+        Assert.Single(TestApp.SavedLogins()).SendTapped();
+        TestApp.Until(() => TestApp.CurrentPage is CheckInOutView, "CheckInOutView");
+        Assert.False(Assert.Single(SavedUsers()).IsPermissionLocation);
+    }
 }

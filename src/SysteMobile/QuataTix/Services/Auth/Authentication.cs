@@ -52,6 +52,12 @@ namespace QuataTix.Services.Auth
                     {
                         db.Insert(user);
                     }
+                    else
+                    {
+                        _usr.Token = user.Token;
+                        _usr.TokenExpirationDate = user.TokenExpirationDate;
+                        db.Update(_usr);
+                    }
                     db.Close();
 
                     return "success";
