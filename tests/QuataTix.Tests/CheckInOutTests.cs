@@ -2,7 +2,6 @@ using System.Globalization;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using QuataTix.Backend;
 using QuataTix.Helpers;
 using QuataTix.Models;
 using QuataTix.Models.Helpers;
@@ -92,7 +91,7 @@ public class CheckInOutTests
     public void DayWithNoAnswerShowsThatDayEmpty()
     {
         string environment = OpenToday();
-        BackendServer.Tenant(environment).SignIns[SxAppConfig.ActiveUser.Token].Expires = DateTime.Now.AddMinutes(-1);
+        TestBackend.ExpireSignIn(environment);
 
         Button("leftArrrowDate").SendClicked();
         TestApp.Until(() => !TestApp.Named<Label>("timeLabel").IsVisible && !Loading, "yesterday's view");

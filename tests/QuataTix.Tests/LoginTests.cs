@@ -16,6 +16,14 @@ public class LoginTests
         return db.Table<UserModel>().ToList();
     }
 
+    /// <summary>A saved login whose token expired yesterday, with the location permission already refused.</summary>
+    static void SaveExpiredLogin(string environment)
+    {
+        using var db = new SQLiteConnection(SxAppConfig.DatabaseLocation);
+        db.CreateTable<UserModel>();
+        db.Insert(new UserModel { Environment = environment, Email = TestApp.Email, Token = "old", TokenExpirationDate = DateTime.Today.AddDays(-1), IsPermissionLocation = false });
+    }
+
     static Color FrameColor(Microsoft.Maui.Controls.StackLayout savedLogin) =>
         (((Border)((Border)savedLogin.Children[0]).Content).Stroke as SolidColorBrush).Color;
 
@@ -66,11 +74,7 @@ public class LoginTests
     public void ExpiredSavedLoginFillsTheForm()
     {
         TestApp.Start();
-        using (var db = new SQLiteConnection(SxAppConfig.DatabaseLocation))
-        {
-            db.CreateTable<UserModel>();
-            db.Insert(new UserModel { Environment = "acme", Email = TestApp.Email, Token = "old", TokenExpirationDate = DateTime.Today.AddDays(-1) });
-        }
+        SaveExpiredLogin("acme");
         Shell.Current.GoToAsync("///LoginPage");
 
         var savedLogin = Assert.Single(TestApp.SavedLogins());
@@ -88,11 +92,7 @@ public class LoginTests
     {
         TestApp.Start();
         string environment = TestBackend.NewEnvironment();
-        using (var db = new SQLiteConnection(SxAppConfig.DatabaseLocation))
-        {
-            db.CreateTable<UserModel>();
-            db.Insert(new UserModel { Environment = environment, Email = TestApp.Email, Token = "old", TokenExpirationDate = DateTime.Today.AddDays(-1), IsPermissionLocation = false });
-        }
+        SaveExpiredLogin(environment);
 
         TestApp.LogIn(environment);
         ((MR.Gestures.Label)Shell.Current.FlyoutFooter).SendTapped();

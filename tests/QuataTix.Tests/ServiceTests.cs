@@ -190,7 +190,7 @@ public class ServiceTests
     public async Task ExpiredTokenGetsTheEmptyAnswer()
     {
         var env = await SignIn();
-        BackendServer.Tenant(env).SignIns[SxAppConfig.ActiveUser.Token].Expires = DateTime.Now.AddMinutes(-1);
+        TestBackend.ExpireSignIn(env);
         Assert.Null(await ClientsService.GetList());
         Assert.Null(await WorkerService.GetCurrent());
         Assert.Empty(await TimeSheetsService.Read(new ReadModel()));

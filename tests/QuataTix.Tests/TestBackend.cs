@@ -32,4 +32,8 @@ public static class TestBackend
 
     /// <summary>A new environment name: the backend gives it a fresh copy of the seed data.</summary>
     public static string NewEnvironment() => "test" + Guid.NewGuid().ToString("N")[..12];
+
+    /// <summary>Makes the backend refuse the active user's sign-in from now on.</summary>
+    public static void ExpireSignIn(string environment) =>
+        BackendServer.Tenant(environment).SignIns[SxAppConfig.ActiveUser.Token].Expires = DateTime.Now.AddMinutes(-1);
 }
