@@ -26,6 +26,19 @@ namespace QuataTix.Services
             return string.Format(FILE_UPLOADS_URL, environment);
         }
 
+        public static string ErrorMessage(HttpResponseMessage response, string content)
+        {
+            try
+            {
+                return (string)Newtonsoft.Json.Linq.JObject.Parse(content)["message"];
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                //  Not a JSON answer, such as a gateway's error page.
+                return response.ReasonPhrase;
+            }
+        }
+
         public static bool IsDebug()
         {
             return debug;

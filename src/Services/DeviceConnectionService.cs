@@ -28,7 +28,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
     }
 }

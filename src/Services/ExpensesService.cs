@@ -138,7 +138,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<decimal?> GetKilometerCalculationRate()
@@ -198,7 +198,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> SubmitExpenseForApproval(int reportId)
@@ -218,7 +218,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
     }
 }

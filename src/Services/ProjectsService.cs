@@ -72,7 +72,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> UpdateProject(ProjectSubmitModel project)
@@ -93,7 +93,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<List<ProjectModel>> Get()

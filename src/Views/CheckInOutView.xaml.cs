@@ -449,6 +449,8 @@ public partial class CheckInOutView : ContentPage
             {
                 ShowMessageBox(message, false);
                 LoadingIndicator.Dismiss();
+                GetCheckInOut();
+                return;
             }
 
             //  Update daily time sheet.
@@ -608,6 +610,8 @@ public partial class CheckInOutView : ContentPage
             {
                 ShowMessageBox(message, false);
                 LoadingIndicator.Dismiss();
+                GetCheckInOut();
+                return;
             }
 
             //  Update daily time sheet.
@@ -639,6 +643,7 @@ public partial class CheckInOutView : ContentPage
         catch (Exception ex)
         {
             ShowMessageBox("Something went wrong...", false);
+            LoadingIndicator.Dismiss();
         }
     }
 
@@ -746,13 +751,13 @@ public partial class CheckInOutView : ContentPage
         {
             if (await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted)
             {
-                return await Geolocation.GetLastKnownLocationAsync();
+                return await Geolocation.GetLastKnownLocationAsync() ?? new Location();
             }
 
 
             if (await Permissions.RequestAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted)
             {
-                return await Geolocation.GetLastKnownLocationAsync();
+                return await Geolocation.GetLastKnownLocationAsync() ?? new Location();
             }
 
             return new Location();

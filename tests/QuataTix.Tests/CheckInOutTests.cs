@@ -1,5 +1,6 @@
 using System.Globalization;
 using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using QuataTix.Helpers;
@@ -44,6 +45,14 @@ public class CheckInOutTests
     {
         Filters = new List<FilterModel> { new FilterModel { Name = "date", Values = new[] { DateTime.Today.ToString("M/d/yyyy h:mm:ss tt", CultureInfo.InvariantCulture) } } }
     }).Result.SingleOrDefault();
+
+    /// <summary>Chooses Office, taps CHECK IN and confirms.</summary>
+    static void CheckInAtOffice()
+    {
+        Button("locationOfficeBtn").SendClicked();
+        Button("checkInBtn").SendClicked();
+        TestApp.TapPopup("Are you sure that you want to CHECK IN?", "CONFIRM");
+    }
 
     static Color Fill(string button) => ((SolidColorBrush)Button(button).Background).Color;
 
@@ -119,9 +128,7 @@ public class CheckInOutTests
         Button("checkInBtn").SendClicked();
         Assert.Equal("Please select your current location", TestApp.Message());
 
-        Button("locationOfficeBtn").SendClicked();
-        Button("checkInBtn").SendClicked();
-        TestApp.TapPopup("Are you sure that you want to CHECK IN?", "CONFIRM");
+        CheckInAtOffice();
 
         TestApp.Until(() => Button("checkInBtn").Text == "CHECKED IN", "CHECKED IN");
         Assert.Equal(1, TimeSheetsService.GetCheckInOut(DateTime.Today).Result.CheckIn.LocationId);
@@ -142,12 +149,48 @@ public class CheckInOutTests
     }
 
     [Fact]
+    public void RefusedCheckOutOrInShowsWhyAndSavesNoTime()
+    {
+        OpenToday();
+        Assert.Equal("success", TimeSheetsService.CheckInOut(new TimeSheetCheckSubmitModel { Type = "out" }).Result);
+
+        Button("checkOutBtn").SendClicked();
+        TestApp.TapPopup("Are you sure that you want to CHECK OUT", "CONFIRM");
+        TestApp.Until(() => TestApp.Message() == "You have already checked out today.", "the check out refused");
+        TestApp.Until(() => Button("checkOutBtn").Text == "CHECKED OUT" && !Loading, "CHECKED OUT");
+
+        Assert.Equal("success", TimeSheetsService.CheckInOut(new TimeSheetCheckSubmitModel { Type = "in", LocationId = 1 }).Result);
+        CheckInAtOffice();
+        TestApp.Until(() => TestApp.Message() == "You have already checked in today.", "the check in refused");
+        TestApp.Until(() => Button("checkInBtn").Text == "CHECKED IN" && !Loading, "CHECKED IN");
+        Assert.Null(TodaySheet());
+    }
+
+    [Fact]
+    public void NoCachedLocationStillChecksInAndOut()
+    {
+        OpenToday();
+        Geolocation.LastKnownLocation = null;
+        try
+        {
+            CheckInAtOffice();
+            TestApp.Until(() => Button("checkInBtn").Text == "CHECKED IN" && !Loading, "CHECKED IN");
+
+            Button("checkOutBtn").SendClicked();
+            TestApp.TapPopup("Are you sure that you want to CHECK OUT", "CONFIRM");
+            TestApp.Until(() => Button("checkOutBtn").Text == "CHECKED OUT" && !Loading, "CHECKED OUT");
+        }
+        finally
+        {
+            Geolocation.LastKnownLocation = new Location(0, 0);
+        }
+    }
+
+    [Fact]
     public void ChangingLocationAfterCheckInUpdatesIt()
     {
         OpenToday();
-        Button("locationOfficeBtn").SendClicked();
-        Button("checkInBtn").SendClicked();
-        TestApp.TapPopup("Are you sure that you want to CHECK IN?", "CONFIRM");
+        CheckInAtOffice();
         TestApp.Until(() => Button("checkInBtn").Text == "CHECKED IN" && !Loading, "CHECKED IN");
 
         Button("locationClientBtn").SendClicked();

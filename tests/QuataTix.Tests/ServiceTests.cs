@@ -1,4 +1,6 @@
 using System.Globalization;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using QuataTix.Backend;
 using QuataTix.Helpers;
 using QuataTix.Models;
@@ -184,6 +186,29 @@ public class ServiceTests
         await SignIn();
         Assert.Equal("Only managers can create or change projects.",
             await ProjectsService.CreateProject(new ProjectSubmitModel { Name = "Side project", ClientId = 11 }));
+    }
+
+    [Fact]
+    public async Task ErrorPageWithoutJsonHandsBackItsReason()
+    {
+        await SignIn();
+        var gateway = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        gateway.Run(c => { c.Response.StatusCode = 502; return c.Response.WriteAsync("<html><body>Bad Gateway</body></html>"); });
+        await gateway.StartAsync();
+        string api = System.Environment.GetEnvironmentVariable("QUATATIX_API_URL");
+        System.Environment.SetEnvironmentVariable("QUATATIX_API_URL", gateway.Urls.First() + "/{0}/");
+        try
+        {
+            Assert.Equal("Bad Gateway", await new DeviceConnectionService().SubmitConnection(new DeviceConnectionModel()));
+            Assert.Equal("Bad Gateway", await ExpensesService.SubmitExpenseForApproval(1));
+            Assert.Equal("Bad Gateway", await ProjectsService.UpdateProject(new ProjectSubmitModel()));
+            Assert.Equal("Bad Gateway", await TimeSheetsService.UpdateCheckInOut(new TimeSheetCheckSubmitModel()));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("QUATATIX_API_URL", api);
+            await gateway.StopAsync();
+        }
     }
 
     [Fact]

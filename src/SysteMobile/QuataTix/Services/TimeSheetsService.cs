@@ -28,7 +28,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -51,7 +51,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -74,7 +74,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -97,7 +97,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -123,7 +123,7 @@ namespace QuataTix.Services
                 }
 
                 var content_error = await response.Content.ReadAsStringAsync();
-                var code = JObject.Parse(content_error)["message"];
+                var code = Constants.ErrorMessage(response, content_error);
 
                 return (string)code;
             }
@@ -151,7 +151,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -174,7 +174,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
@@ -197,7 +197,7 @@ namespace QuataTix.Services
             }
 
             var content_error = await response.Content.ReadAsStringAsync();
-            var code = JObject.Parse(content_error)["message"];
+            var code = Constants.ErrorMessage(response, content_error);
 
             return (string)code;
         }
