@@ -1,7 +1,6 @@
 using QuataTix.Helpers;
 using QuataTix.Models;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using QuataTix.Models.Helpers;
 using QuataTix.Models.TimeSheets;
 using System.Text;
