@@ -26,10 +26,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> UpdateDailyTimeSheet(TimeSheetListSubmitModel timeSheet)
@@ -49,10 +46,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> CreateTimeSheetRecord(TimeSheetRecordSubmitModel record)
@@ -72,10 +66,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> UpdateTimeSheetRecord(TimeSheetRecordSubmitModel record)
@@ -95,10 +86,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> CheckInOut(TimeSheetCheckSubmitModel timeSheetCheck)
@@ -121,10 +109,7 @@ namespace QuataTix.Services
                     return "success";
                 }
 
-                var content_error = await response.Content.ReadAsStringAsync();
-                var code = Constants.ErrorMessage(response, content_error);
-
-                return (string)code;
+                return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
             }
             catch (Exception)
             {
@@ -149,10 +134,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> UpdateCheckInOut(TimeSheetCheckSubmitModel timeSheetCheck)
@@ -172,10 +154,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<string> SubmitForApproval(DateTime date)
@@ -195,10 +174,7 @@ namespace QuataTix.Services
                 return "success";
             }
 
-            var content_error = await response.Content.ReadAsStringAsync();
-            var code = Constants.ErrorMessage(response, content_error);
-
-            return (string)code;
+            return Constants.ErrorMessage(response, await response.Content.ReadAsStringAsync());
         }
 
         public static async Task<List<TimeSheetWeekReadModel>> GetWeeks(int statusId)
