@@ -11,14 +11,14 @@ namespace QuataTix.Services
 {
     public static class NotificationsService
     {
-        public static async Task<List<NotificationModel>> SubmitAcknowledgement(NotificationModel nmdl, bool b, int device)
+        public static async Task<List<NotificationModel>> SubmitAcknowledgement(NotificationModel notification, bool isAcknowledged, int deviceTypeId)
         {
             Uri uri = new Uri($"{Constants.GenerateApiUrl(SxAppConfig.ActiveUser.Environment)}notifications/submit-acknowledgement");
 
             NotificationSubmitAcknowledgementModel model = new NotificationSubmitAcknowledgementModel();
-            model.IsAcknowledged = b;
-            model.AcknowledgementId = nmdl.Id;
-            model.DeviceTypeId = device;
+            model.IsAcknowledged = isAcknowledged;
+            model.AcknowledgementId = notification.Id;
+            model.DeviceTypeId = deviceTypeId;
 
             HttpResponseMessage response;
 
