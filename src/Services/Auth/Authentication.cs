@@ -44,7 +44,6 @@ namespace QuataTix.Services.Auth
 
                     // Insert into Database
                     var db = new SQLiteConnection(SxAppConfig.DatabaseLocation, true);
-                    db.Table<UserModel>();
                     db.CreateTable<UserModel>();
 
                     var _usr = db.Table<UserModel>().Where(u => u.Email == email && u.Environment == user.Environment).FirstOrDefault();
