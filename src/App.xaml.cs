@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Version = Microsoft.Maui.ApplicationModel.VersionTracking;
 using System.IO;
 using Syncfusion.Licensing;
 
@@ -24,7 +23,7 @@ namespace QuataTix
             SxAppConfig.DatabaseLocation = dbPath;
             Preferences.Set("database_location", dbPath);
             SxAppConfig.SetDeviceType();
-            Version.Track();
+            VersionTracking.Track();
 
             MainPage = new GalvaTro.AppShell();
         }
