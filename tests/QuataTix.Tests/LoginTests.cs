@@ -48,9 +48,12 @@ public class LoginTests
 
         TestApp.TypeLogin(environment, TestApp.Email, "");
         Assert.Equal("Please fill in the environment, email and password", TestApp.Message());
+        Thread.Sleep(1000);
 
         TestApp.TypeLogin(environment, TestApp.Email, "wrong");
         TestApp.Until(() => TestApp.Message() == "Wrong environment, email or password", "the refusal");
+        Thread.Sleep(1400);
+        Assert.Equal("Wrong environment, email or password", TestApp.Message());
         Assert.IsType<LoginPage>(TestApp.CurrentPage);
         Assert.Empty(SavedUsers());
     }

@@ -12,6 +12,7 @@ namespace QuataTix.Views.CustomElements
     public partial class MessageBoxView : ContentView
     {
         MessageBoxViewModel _viewModel;
+        CancellationTokenSource _dismiss;
         public MessageBoxView()
         {
             InitializeComponent();
@@ -99,8 +100,10 @@ namespace QuataTix.Views.CustomElements
         {
             try
             {
-                // simply delay 2 seconds
-                await Task.Delay(2000);
+                // simply delay 2 seconds, unless a newer message takes over
+                _dismiss?.Cancel();
+                _dismiss = new CancellationTokenSource();
+                await Task.Delay(2000, _dismiss.Token);
 
                 _viewModel.Message = "";
                 popupLayout.Dismiss();
