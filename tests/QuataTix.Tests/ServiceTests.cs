@@ -165,9 +165,12 @@ public class ServiceTests
         Assert.False(Authentication.IsUserAuthorized());
         Assert.Equal("success", await Authentication.Reset(env, Worker));
         Assert.Equal("fail", await Authentication.Reset(env, "nobody@quatatix.example"));
+        BackendServer.Tenant(env).Workers.Single(w => w.Email == Worker).IsManager = true;
+        Assert.Equal("success", await Authentication.Authenticate(env, Worker, "Worker#2024"));
         var oldToken = SxAppConfig.ActiveUser.Token;
         Assert.Equal("success", await Authentication.RefreshToken());
         Assert.NotEqual(oldToken, SxAppConfig.ActiveUser.Token);
+        Assert.True(Authentication.IsUserAuthorized());
         Assert.NotNull(await ClientsService.GetList());
         Assert.Contains(await Authentication.GetModules(), m => m.Name == "Time Sheets" && m.Enabled == 1);
         Assert.Equal("2.4.1", (await Authentication.GetVersion()).MobileVersionAndroid);

@@ -43,7 +43,7 @@ namespace QuataTix.Services.Auth
                     SxAppConfig.ActiveUser = user;
 
                     // Insert into Database
-                    var db = new SQLiteConnection(SxAppConfig.DatabaseLocation, true);
+                    using var db = new SQLiteConnection(SxAppConfig.DatabaseLocation, true);
                     db.CreateTable<UserModel>();
 
                     var _usr = db.Table<UserModel>().Where(u => u.Email == email && u.Environment == user.Environment).FirstOrDefault();
@@ -55,6 +55,8 @@ namespace QuataTix.Services.Auth
                     {
                         _usr.Token = user.Token;
                         _usr.TokenExpirationDate = user.TokenExpirationDate;
+                        _usr.Name = user.Name;
+                        _usr.IsManager = user.IsManager;
                         db.Update(_usr);
                     }
                     db.Close();
