@@ -373,6 +373,7 @@ public partial class CheckInOutView : ContentPage
         {
             _viewModel.IsUpdate = true;
             LoadingIndicator.Dismiss();
+            ShowMessageBox("Something went wrong...", false);
         }
     }
 
