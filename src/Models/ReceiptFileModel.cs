@@ -20,9 +20,8 @@ namespace QuataTix.Models
 
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Content"));
 
-                    Stream stream = new MemoryStream(value);
                     Source = ImageSource.FromStream(() => {
-                        return stream;
+                        return new MemoryStream(value);
                     });
                 }
             }
