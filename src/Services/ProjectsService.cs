@@ -12,7 +12,7 @@ namespace QuataTix.Services
 {
     public static class ProjectsService
     {
-        public static List<string> CompletionValues = new List<string>() { "1", "5", "10", "15", "20", "25", "30", "35", "40", "45", "50", "55", "60", "65", "70", "75", "80", "90", "95", "100" };
+        public static List<string> CompletionValues = new List<string>() { "1", "5", "10", "15", "20", "25", "30", "35", "40", "45", "50", "55", "60", "65", "70", "75", "80", "85", "90", "95", "100" };
 
         public static async Task<List<SimpleProjectModel>> GetClientProjects(int clientId)
         {
