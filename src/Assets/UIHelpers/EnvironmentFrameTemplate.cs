@@ -12,6 +12,7 @@ namespace QuataTix.Assets.UIHelpers
         public EnvironmentDeletableLayout(EnvironmentFrameTemplateContainer frameContainer, string email, bool editEnabled)
         {
             DeletableLayout = new StackLayout();
+            Email = email;
             var deletableLayoutGrid = new Grid
             {
                 ColumnDefinitions = new ColumnDefinitionCollection
